@@ -1,0 +1,7 @@
+namespace NorveVia.NativeMethods.Structs
+{
+    public enum ShowWindowCommands
+    {
+        Show = 5,
+    }
+}
