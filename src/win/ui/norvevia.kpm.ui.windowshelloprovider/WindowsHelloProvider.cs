@@ -109,10 +109,10 @@ namespace NorveVia.Kpm.UI.WindowsHelloProvider
 
         private static void ForceForeground(IntPtr hwnd)
         {
-            var currentForegroundWindow = User32Dll.GetWindowThreadProcessId(User32Dll.GetForegroundWindow(), out _);
+            var foregroundThreadId = User32Dll.GetWindowThreadProcessId(User32Dll.GetForegroundWindow(), out _);
             var currentThreadId = Kernel32Dll.GetCurrentThreadId();
 
-            User32Dll.OsSpecific.AttachThreadInput(currentForegroundWindow, currentThreadId, true);
+            User32Dll.OsSpecific.AttachThreadInput(foregroundThreadId, currentThreadId, true);
             User32Dll.SetForegroundWindow(hwnd);
             User32Dll.BringWindowToTop(hwnd);
 
@@ -120,7 +120,7 @@ namespace NorveVia.Kpm.UI.WindowsHelloProvider
                 hwnd,
                 NativeMethods.Structs.ShowWindowCommands.Show);
 
-            User32Dll.OsSpecific.AttachThreadInput(currentForegroundWindow, currentThreadId, false);
+            User32Dll.OsSpecific.AttachThreadInput(foregroundThreadId, currentThreadId, false);
         }
     }
 }
